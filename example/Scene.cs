@@ -21,11 +21,12 @@ public class Scene
     public static Scene Build()
     {
         Scene s = new Scene();
+        Time.fixedDeltaTime = 0.1f;
         s.m_player = new GameObject("Player");
         s.m_player.AddComponent<Rigidbody>().drag = 0.5f;
         PlayerMovement movement = s.m_player.AddComponent<PlayerMovement>();
         Set(movement, "myPlayer", s.m_player);
-        Set(movement, "myForwardAcceleration", 400f);
+        Set(movement, "myForwardAcceleration", 40f);
         Set(movement, "myLateralAcceleration", 100f);
         Set(movement, "mySpeedLimit", 10f);
 

@@ -57,9 +57,9 @@ public class PlayerMovement : MonoBehaviour
     }
 
     public void MoveForward(){
-        // Scaled by frame time because it runs once per key press; with Acceleration mode the
+        // Not scaled by frame time because it runs once per key press; with Acceleration mode the
         // player's mass does not matter.
-        myRig.AddRelativeForce(Vector3.forward * myForwardAcceleration * Time.deltaTime, ForceMode.Acceleration);
+        myRig.AddRelativeForce(Vector3.forward * myForwardAcceleration, ForceMode.Acceleration);
         CheckForSpeedLimit();
     }
     public void MoveRight(){

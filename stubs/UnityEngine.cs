@@ -24,7 +24,7 @@ namespace UnityEngine
 
     public struct Quaternion { public static Quaternion identity { get { return new Quaternion(); } } }
 
-    public static class Time { public static float deltaTime; }
+    public static class Time { public static float deltaTime, fixedDeltaTime; }
 
     public static class Random
     {
@@ -99,8 +99,8 @@ namespace UnityEngine
         public float drag;
         bool m_asleep;
 
-        /*nothing turns, so relative is world*/
-        public void AddRelativeForce(Vector3 force, ForceMode mode) { velocity = velocity + force * Time.deltaTime; }
+        /*a force acts over one fixed physics step; nothing turns, so relative is world*/
+        public void AddRelativeForce(Vector3 force, ForceMode mode) { velocity = velocity + force * Time.fixedDeltaTime; }
         public void Sleep() { velocity = Vector3.zero; m_asleep = true; }
         public void WakeUp() { m_asleep = false; }
 

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /*each test plays a new scene through the lines that dotnet run reads, and reads the printed screen*/
@@ -33,6 +34,14 @@ public class GameTests
         float[] speeds = new[] { "Play", "D", "A D", "D", "", "A", "D", "D" }.Select(l => Num(m_scene.Frame(l), "speed")).ToArray();
         Assert.Equal(new[] { false, true, false, false, false, true, false }, speeds.Zip(speeds.Skip(1), (a, b) => b > a));
         Assert.InRange(Num(Play("A", "D", "A", "D", "A"), "speed"), 9f, PlayerMovement.Instance.SpeedLimit);
+    }
+
+    [Fact]
+    public void APushGainsTheSameSpeedAtAHighFrameRate()
+    {
+        float slow = Num(Play("Play", "A"), "speed");
+        Engine.Frame(0.01f, new[] { KeyCode.D });
+        Assert.Equal(slow, PlayerMovement.Instance.PlayerSpeedZ - slow, 0.2);
     }
 
     [Fact]
