@@ -22,8 +22,7 @@ public class TrackGenerator : MonoBehaviour
         // screen at most once.
         for (int i = 0; i < myTracksPrefabs.Count; ++i)
         {
-            GameObject cur = Instantiate(myTracksPrefabs[i], myTracksStoragePosition, Quaternion.identity);
-            myTracks.Add(cur);
+            myTracks.Add(Instantiate(myTracksPrefabs[i], myTracksStoragePosition, Quaternion.identity));
         }
         GenerateStartObstacles();
     }
